@@ -6,9 +6,9 @@ using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Drives interstitial, banner and rewarded ads and tracks the timers that gate them; it is
-/// registered as its own interstitial listener in Start.
+/// registered as its own interstitial and rewarded video listener in Start.
 /// </summary>
-public class AdManager : MonoBehaviour,IInterstitialAdListener
+public class AdManager : MonoBehaviour,IInterstitialAdListener,IRewardedVideoAdListener
 {
     public float interstitialTimer;
     public float rewardedTimer;
@@ -41,6 +41,7 @@ public class AdManager : MonoBehaviour,IInterstitialAdListener
         Appodeal.setTesting(false);
         Appodeal.initialize(appKey, Appodeal.INTERSTITIAL | Appodeal.BANNER | Appodeal.REWARDED_VIDEO);
         Appodeal.setInterstitialCallbacks(this);
+        Appodeal.setRewardedVideoCallbacks(this);
         // Read after initialize, so a value saved at the last quit carries over.
         rewardedTimer = PlayerPrefs.GetFloat("rewardedTimer", 0f);
     }
@@ -50,6 +51,7 @@ public class AdManager : MonoBehaviour,IInterstitialAdListener
     {
         interstitialTimer += Time.deltaTime;
         watchTimer += Time.deltaTime;
+        rewardedTimer += Time.deltaTime;
     }  
         
 
