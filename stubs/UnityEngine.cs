@@ -35,30 +35,13 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
 
-        // A copy of the original with its components and children; references inside it point at the copies.
+        // A copy of the original with its components, whose references to them point at the copies.
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            var copies = new Dictionary<Object, Object>();
-            var copy = Copy(original, null, copies);
-            copy.name += "(Clone)";
+            var copy = new GameObject(original.name + "(Clone)") { tag = original.tag, layer = original.layer, activeSelf = original.activeSelf };
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            foreach (var component in copies.Values.OfType<Component>())
-                for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
-                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (field.GetValue(component) is Object value && copies.TryGetValue(value, out var found))
-                            field.SetValue(component, found);
-            return copy;
-        }
-
-        static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> copies)
-        {
-            var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer, activeSelf = original.activeSelf };
-            copy.transform.parent = parent;
-            copy.transform.localPosition = original.transform.localPosition;
-            copy.transform.rotation = original.transform.rotation;
-            copies[original] = copy;
-            copies[original.transform] = copy.transform;
+            var copies = new Dictionary<Object, Object> { [original] = copy, [original.transform] = copy.transform };
             foreach (var component in original.components.Skip(1))
             {
                 var clone = (Component)component.MemberwiseClone();
@@ -67,7 +50,11 @@ namespace UnityEngine
                 copy.components.Add(clone);
                 copies[component] = clone;
             }
-            foreach (var child in original.transform.children) Copy(child.gameObject, copy.transform, copies);
+            foreach (var component in copies.Values.OfType<Component>())
+                for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
+                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (field.GetValue(component) is Object value && copies.TryGetValue(value, out var found))
+                            field.SetValue(component, found);
             return copy;
         }
     }
