@@ -314,6 +314,8 @@ namespace UnityEngine
             waiting.Clear();
             keysHeld.Clear();
             Social.reports.Clear();
+            Screen.SetResolution(0, 0, false);
+            Application.targetFrameRate = -1;
             Time.time = 0f;
             buildScene = build;
             Load(0);
