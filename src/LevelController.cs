@@ -90,7 +90,7 @@ public class LevelController : MonoBehaviour
     {
         // Respawn is triggered by the R key, a revive granted by ads, or the respawn flag set from
         // the death canvas.
-        if (Input.GetKey(KeyCode.R) || adsControllerScript.Revive || respawn)
+        if (Input.GetKeyDown(KeyCode.R) || adsControllerScript.Revive || respawn)
         {
             Respawn();
         }

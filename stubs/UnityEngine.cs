@@ -246,7 +246,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Host.keysHeld.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Host.keysHeld.Contains(key) && !Host.keysHeldBefore.Contains(key);
     }
 
     // Kept in memory for as long as the process runs, across launches.
@@ -304,8 +304,9 @@ namespace UnityEngine
         static Action<int> buildScene;
         internal static int activeScene;
         internal static int? sceneToLoad;
-        // Keys held down for the next frame.
+        // Keys held down until taken out, and those held in the last frame.
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysHeldBefore = new HashSet<KeyCode>();
 
         // A new launch of the game: nothing of the last one is left but PlayerPrefs, and scene 0 is built.
         public static void Launch(Action<int> build)
@@ -313,6 +314,7 @@ namespace UnityEngine
             foreach (var o in scene.ToList()) Remove(o);
             waiting.Clear();
             keysHeld.Clear();
+            keysHeldBefore.Clear();
             Social.reports.Clear();
             Screen.SetResolution(0, 0, false);
             Application.targetFrameRate = -1;
@@ -340,7 +342,8 @@ namespace UnityEngine
                 waiting.Remove(w);
                 if (w.owner is null || w.owner != null && w.owner.gameObject.activeInHierarchy) Resume(w.owner, w.routine);
             }
-            keysHeld.Clear();
+            keysHeldBefore.Clear();
+            keysHeldBefore.UnionWith(keysHeld);
             if (sceneToLoad is int index)
             {
                 sceneToLoad = null;
