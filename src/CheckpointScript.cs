@@ -20,14 +20,14 @@ public class CheckpointScript : MonoBehaviour
     void OnTriggerEnter2D(Collider2D collision)
     {
         
-        (transform.GetComponentInParent<LevelController>()).currentCheckpoint = value;
+        transform.GetComponentInParent<LevelController>().currentCheckpoint = value;
         // Switches AdManager into its after-checkpoint interstitial rules.
         adsController.GetComponent<AdManager>().checkPoint = true;
         checkpointPassedCanvas.SetActive(true);
-        StartCoroutine(HideChckPointCanvas(1));
+        StartCoroutine(HideCheckpointCanvas(1));
     }
 
-    IEnumerator HideChckPointCanvas(int seconds)
+    IEnumerator HideCheckpointCanvas(int seconds)
     {
         yield return new WaitForSeconds(seconds);
         checkpointPassedCanvas.SetActive(false);
