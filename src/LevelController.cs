@@ -66,7 +66,7 @@ public class LevelController : MonoBehaviour
     public Vector3 initialPositionB;
 
     private Transform zeroPercent;
-    private Transform hunderedPercent;
+    private Transform hundredPercent;
 
     void Start()
     {
@@ -82,7 +82,7 @@ public class LevelController : MonoBehaviour
         initialPositionB = initialPositionObjectB.transform.position;
 
         zeroPercent = GameObject.Find("0PercentPoint").transform;
-        hunderedPercent = GameObject.Find("100PercentPoint").transform;
+        hundredPercent = GameObject.Find("100PercentPoint").transform;
     }
 
     // Update is called once per frame
@@ -121,7 +121,7 @@ public class LevelController : MonoBehaviour
         
     }
 
-    public void RespawnCheckpoint(CheckpointData chck)
+    public void RespawnCheckpoint(CheckpointData checkpointData)
     {
         // Without a revive, an interstitial is tried first and the player is only restored inside
         // the 60-second window after a watched ad.
@@ -137,24 +137,24 @@ public class LevelController : MonoBehaviour
                 adsControllerScript.Revive = false;
                 settingsCanvas.SetActive(false);
                 // Jumps the music to where it was when the checkpoint was passed.
-                Camera.main.GetComponent<AudioSource>().time = chck.timeMusic;
-                playerController.Revive(chck.checkpoint.transform.position);
+                Camera.main.GetComponent<AudioSource>().time = checkpointData.timeMusic;
+                playerController.Revive(checkpointData.checkpoint.transform.position);
                 Instantiate(deathCounterPrefab,
-                    chck.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
-                    chck.checkpoint.transform.rotation);
+                    checkpointData.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
+                    checkpointData.checkpoint.transform.rotation);
                 {
                     foreach (var transform in parallaxesA)
                     {
                         // Parallax layers are placed relative to the checkpoint, not where they
                         // were before.
                         transform.transform.position =
-                            initialPositionA + chck.checkpoint.transform.position;
+                            initialPositionA + checkpointData.checkpoint.transform.position;
                     }
 
                     foreach (var transform in parallaxesB)
                     {
                         transform.transform.position =
-                            initialPositionB + chck.checkpoint.transform.position;
+                            initialPositionB + checkpointData.checkpoint.transform.position;
                     }
                 }
             }
@@ -168,22 +168,22 @@ public class LevelController : MonoBehaviour
             deathCanvas.SetActive(false);
             deathCanvasAfterCheckPoint.SetActive(false);
             adsControllerScript.Revive = false;
-            Camera.main.GetComponent<AudioSource>().time = chck.timeMusic;
-            playerController.Revive(chck.checkpoint.transform.position);
+            Camera.main.GetComponent<AudioSource>().time = checkpointData.timeMusic;
+            playerController.Revive(checkpointData.checkpoint.transform.position);
             Instantiate(deathCounterPrefab,
-                chck.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
-                chck.checkpoint.transform.rotation);
+                checkpointData.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
+                checkpointData.checkpoint.transform.rotation);
             {
                 foreach (var transform in parallaxesA)
                 {
                     transform.transform.position =
-                        initialPositionA + chck.checkpoint.transform.position;
+                        initialPositionA + checkpointData.checkpoint.transform.position;
                 }
 
                 foreach (var transform in parallaxesB)
                 {
                     transform.transform.position =
-                        initialPositionB + chck.checkpoint.transform.position;
+                        initialPositionB + checkpointData.checkpoint.transform.position;
                 }
             }
         }
@@ -194,7 +194,7 @@ public class LevelController : MonoBehaviour
         // Straight-line distance, so going above or behind the start still counts. Example: start
         // 10 away, finish 200 away gives 5%.
         completion = ((Vector3.Distance(zeroPercent.position, playerGO.transform.position) * 100f) /
-                      Vector3.Distance(zeroPercent.position, hunderedPercent.position));
+                      Vector3.Distance(zeroPercent.position, hundredPercent.position));
        
         // Rounds to nearest for the leaderboard while the screen shows the floor, so 49.6% reports
         // 50 but reads 49%.
