@@ -116,8 +116,7 @@ public class LevelController : MonoBehaviour
         settingsCanvas.SetActive(false);
         
         // Reloading the scene runs every Start again, which is why currentCheckpoint is lost here.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene()
-            .buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         
     }
 
@@ -143,17 +142,17 @@ public class LevelController : MonoBehaviour
                     checkpointData.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
                     checkpointData.checkpoint.transform.rotation);
                 {
-                    foreach (var transform in parallaxesA)
+                    foreach (var parallax in parallaxesA)
                     {
                         // Parallax layers are placed relative to the checkpoint, not where they
                         // were before.
-                        transform.transform.position =
+                        parallax.position =
                             initialPositionA + checkpointData.checkpoint.transform.position;
                     }
 
-                    foreach (var transform in parallaxesB)
+                    foreach (var parallax in parallaxesB)
                     {
-                        transform.transform.position =
+                        parallax.position =
                             initialPositionB + checkpointData.checkpoint.transform.position;
                     }
                 }
@@ -174,15 +173,15 @@ public class LevelController : MonoBehaviour
                 checkpointData.checkpoint.transform.position + new Vector3(0f, 2f, 0f),
                 checkpointData.checkpoint.transform.rotation);
             {
-                foreach (var transform in parallaxesA)
+                foreach (var parallax in parallaxesA)
                 {
-                    transform.transform.position =
+                    parallax.position =
                         initialPositionA + checkpointData.checkpoint.transform.position;
                 }
 
-                foreach (var transform in parallaxesB)
+                foreach (var parallax in parallaxesB)
                 {
-                    transform.transform.position =
+                    parallax.position =
                         initialPositionB + checkpointData.checkpoint.transform.position;
                 }
             }
@@ -198,9 +197,7 @@ public class LevelController : MonoBehaviour
        
         // Rounds to nearest for the leaderboard while the screen shows the floor, so 49.6% reports
         // 50 but reads 49%.
-        long convertedLong = Convert.ToInt64(completion);
-       
-        Social.ReportScore(convertedLong, GPGSIds.leaderboard_the_road, (bool success) =>
+        Social.ReportScore(Convert.ToInt64(completion), GPGSIds.leaderboard_the_road, (bool success) =>
         {
             Debug.Log("uploaded");
         });
