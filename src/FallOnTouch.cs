@@ -38,10 +38,10 @@ public class FallOnTouch : MonoBehaviour
         rb1.gravityScale = 1f;
         rb2.gravityScale = 1f;
         // Each touch starts another coroutine, so several touches lead to several resets.
-        StartCoroutine(DestroyBricks());
+        StartCoroutine(ReactivateAfterDelay());
     }
 
-    IEnumerator DestroyBricks()
+    IEnumerator ReactivateAfterDelay()
     {
         yield return new WaitForSeconds(3);
         Reactivate();
